@@ -1,0 +1,81 @@
+namespace CTHostInstaller.Tests;
+
+// A LocalMachine store that cannot be written makes the first CreateSubKey throw, so Main_Load
+// hands the exception to writeError.
+public class ErrorLogTests : IDisposable
+{
+    static readonly string Common = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+
+    // Every error.log in a logs folder under CommonApplicationData before the test, to put back.
+    readonly Dictionary<string, byte[]> before = Directory.GetDirectories(Common)
+        .Select(d => Path.Combine(d, "logs", "error.log")).Where(File.Exists).ToDictionary(f => f, File.ReadAllBytes);
+    readonly HashSet<string> foldersBefore = Directory.GetDirectories(Common).ToHashSet();
+    string? log;
+
+    // Runs with MONO_REGISTRY_PATH naming a plain file and waits for the entry that holds its name.
+    // The program does not exit after an error, so it is ended here.
+    (string Text, string Store, string Home) RunFailing()
+    {
+        string home = Host.NewDir();
+        string store = Path.GetTempFileName();
+        using var p = Host.Start(home, store, "chrome", "false");
+        try
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                foreach (string dir in Directory.GetDirectories(Common))
+                {
+                    string file = Path.Combine(dir, "logs", "error.log");
+                    if (File.Exists(file) && File.ReadAllText(file).Contains(store))
+                    {
+                        log = file;
+                        return (File.ReadAllText(file), store, home);
+                    }
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("no entry in error.log");
+        }
+        finally
+        {
+            p.Kill(true);
+            p.WaitForExit();
+        }
+    }
+
+    [Fact]
+    public void LogsTheMessageAndWritesNoUserKey()
+    {
+        var run = RunFailing();
+
+        string[] lines = run.Text.Split('\n');
+        int entry = Array.FindLastIndex(lines, l => l.StartsWith("Host ["));
+        Assert.Contains(run.Store, lines[entry + 1]);
+        Assert.Empty(Directory.GetFiles(run.Home, "values.xml", SearchOption.AllDirectories));
+    }
+
+    [Fact]
+    public void AppendsUpToOneMillionBytesThenRestarts()
+    {
+        RunFailing();
+
+        string full = new string('x', 1000000);
+        File.WriteAllText(log!, full);
+        string text = RunFailing().Text;
+        Assert.StartsWith(full + "Host [", text);
+
+        File.WriteAllText(log!, full + "x");
+        text = RunFailing().Text;
+        Assert.StartsWith("Host [", text);
+        Assert.Single(text.Split('\n'), l => l.StartsWith("Host ["));
+        Assert.DoesNotContain("x\n", text);
+    }
+
+    public void Dispose()
+    {
+        foreach (string folder in Directory.GetDirectories(Common).Except(foldersBefore))
+            if (File.Exists(Path.Combine(folder, "logs", "error.log"))) Directory.Delete(folder, true);
+        foreach (var old in before) File.WriteAllBytes(old.Key, old.Value);
+        if (log != null && !before.ContainsKey(log) && File.Exists(log)) File.Delete(log);
+    }
+}

@@ -6,11 +6,18 @@ public class ErrorLogTests : IDisposable
 {
     static readonly string Common = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
+    readonly HashSet<string> foldersBefore;
     // Every error.log in a logs folder under CommonApplicationData before the test, to put back.
-    readonly Dictionary<string, byte[]> before = Directory.GetDirectories(Common)
-        .Select(d => Path.Combine(d, "logs", "error.log")).Where(File.Exists).ToDictionary(f => f, File.ReadAllBytes);
-    readonly HashSet<string> foldersBefore = Directory.GetDirectories(Common).ToHashSet();
+    readonly Dictionary<string, byte[]> before;
     string? log;
+
+    public ErrorLogTests()
+    {
+        foldersBefore = Directory.GetDirectories(Common).ToHashSet();
+        before = foldersBefore.Select(LogIn).Where(File.Exists).ToDictionary(f => f, File.ReadAllBytes);
+    }
+
+    static string LogIn(string folder) => Path.Combine(folder, "logs", "error.log");
 
     // Runs with MONO_REGISTRY_PATH naming a plain file and waits for the entry that holds its name.
     // The program does not exit after an error, so it is ended here.
@@ -25,11 +32,12 @@ public class ErrorLogTests : IDisposable
             {
                 foreach (string dir in Directory.GetDirectories(Common))
                 {
-                    string file = Path.Combine(dir, "logs", "error.log");
-                    if (File.Exists(file) && File.ReadAllText(file).Contains(store))
+                    string file = LogIn(dir);
+                    string text = File.Exists(file) ? File.ReadAllText(file) : "";
+                    if (text.Contains(store))
                     {
                         log = file;
-                        return (File.ReadAllText(file), store, home);
+                        return (text, store, home);
                     }
                 }
                 Thread.Sleep(100);
@@ -74,7 +82,7 @@ public class ErrorLogTests : IDisposable
     public void Dispose()
     {
         foreach (string folder in Directory.GetDirectories(Common).Except(foldersBefore))
-            if (File.Exists(Path.Combine(folder, "logs", "error.log"))) Directory.Delete(folder, true);
+            if (File.Exists(LogIn(folder))) Directory.Delete(folder, true);
         foreach (var old in before) File.WriteAllBytes(old.Key, old.Value);
         if (log != null && !before.ContainsKey(log) && File.Exists(log)) File.Delete(log);
     }

@@ -711,7 +711,9 @@ namespace CTHostInstaller
             catch (Exception ex)
             {
                 // Only the exception message is recorded; its type and stack trace are not kept.
+                // The form is hidden and cannot be closed, so the process ends here too.
                 writeError(ex);
+                Environment.Exit(1);
             }
         }
 

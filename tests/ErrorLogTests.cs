@@ -19,36 +19,28 @@ public class ErrorLogTests : IDisposable
 
     static string LogIn(string folder) => Path.Combine(folder, "logs", "error.log");
 
-    // Runs with MONO_REGISTRY_PATH naming a plain file and waits for the entry that holds its name.
-    // The program does not exit after an error, so it is ended here.
+    // Runs with MONO_REGISTRY_PATH naming a plain file, checks that the program exits with code 1,
+    // and returns the log entry that holds the file's name.
     (string Text, string Store, string Home) RunFailing()
     {
         string home = Host.NewDir();
         string store = Path.GetTempFileName();
         using var p = Host.Start(home, store, "chrome", "false");
-        try
+        bool exited = p.WaitForExit(60000);
+        if (!exited) p.Kill(true);
+        Assert.True(exited, "CTHostInstaller did not exit after an error");
+        Assert.Equal(1, p.ExitCode);
+        foreach (string dir in Directory.GetDirectories(Common))
         {
-            for (int i = 0; i < 600; i++)
+            string file = LogIn(dir);
+            string text = File.Exists(file) ? File.ReadAllText(file) : "";
+            if (text.Contains(store))
             {
-                foreach (string dir in Directory.GetDirectories(Common))
-                {
-                    string file = LogIn(dir);
-                    string text = File.Exists(file) ? File.ReadAllText(file) : "";
-                    if (text.Contains(store))
-                    {
-                        log = file;
-                        return (text, store, home);
-                    }
-                }
-                Thread.Sleep(100);
+                log = file;
+                return (text, store, home);
             }
-            throw new TimeoutException("no entry in error.log");
         }
-        finally
-        {
-            p.Kill(true);
-            p.WaitForExit();
-        }
+        throw new Exception("no entry in error.log");
     }
 
     [Fact]

@@ -26,10 +26,7 @@ public class ErrorLogTests : IDisposable
         string home = Host.NewDir();
         string store = Path.GetTempFileName();
         using var p = Host.Start(home, store, "chrome", "false");
-        bool exited = p.WaitForExit(60000);
-        if (!exited) p.Kill(true);
-        Assert.True(exited, "CTHostInstaller did not exit after an error");
-        Assert.Equal(1, p.ExitCode);
+        Assert.Equal(1, Host.Wait(p));
         foreach (string dir in Directory.GetDirectories(Common))
         {
             string file = LogIn(dir);

@@ -28,6 +28,12 @@ static class Host
         home = NewDir();
         store = NewDir();
         using var p = Start(home, store, args);
+        return Wait(p);
+    }
+
+    /// <summary>Waits up to a minute for the program to exit and returns its exit code; ends it and throws if it does not.</summary>
+    public static int Wait(Process p)
+    {
         if (!p.WaitForExit(60000))
         {
             p.Kill(true);

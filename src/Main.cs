@@ -91,10 +91,10 @@ namespace CTHostInstaller
                                 // GetProcesses returns every process on the machine, including
                                 // other users' and sessions'. Each one is matched by its full
                                 // executable path, not by process name.
-                                System.Diagnostics.Process[] localByName = System.Diagnostics.Process.GetProcesses();
-                                for (int index = 0; index < localByName.Length; index++)
+                                System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcesses();
+                                for (int index = 0; index < processes.Length; index++)
                                 {
-                                    System.Diagnostics.Process p = localByName[index];
+                                    System.Diagnostics.Process p = processes[index];
                                     // MainModule throws for processes this one cannot inspect and
                                     // for ones that exited after the snapshot; Kill can throw the
                                     // same way. The catch skips just that process, so one failure
